@@ -30,8 +30,9 @@ public static class Game
     static Image Bar(string name, bool shown)
     {
         var image = Make(name, "Untagged", 0, 0, 0).AddComponent<Image>();
-        image.transform.parent = Make(name + "_Frame", "Untagged", 0, 0, 0).transform;
-        image.enabled = shown;
+        var frame = Make(name + "_Frame", "Untagged", 0, 0, 0).AddComponent<Image>();
+        image.transform.parent = frame.transform;
+        image.enabled = frame.enabled = shown;
         return image;
     }
 

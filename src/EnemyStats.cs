@@ -25,7 +25,7 @@ public class EnemyStats : MonoBehaviour
         }else if(gameObject.tag.Equals("Boss")){
             hpImage = GameObject.Find("HPImage_Boss").GetComponent<Image>();
             hpImage.enabled = true;
-            hpImage.transform.GetComponentInParent<Image>().enabled = true;
+            hpImage.transform.parent.GetComponentInParent<Image>().enabled = true;
             // With 10000 HP and a fixed 80 per hit, the boss takes 125 hits.
             setStats(10000f);
         }else if(gameObject.tag.Equals("Enemy")){
@@ -61,13 +61,13 @@ public class EnemyStats : MonoBehaviour
             currentDmg = 80f;
         }
 
-        if(currentDmg <= currentHP){
+        if(currentDmg < currentHP){
             currentHP -= currentDmg;
         }else{
-            // Overkill clamps to exactly 0 and hides the bar.
+            // A killing hit clamps to exactly 0 and hides the bar.
             currentHP = 0f;
             hpImage.enabled = false;
-            hpImage.transform.GetComponentInParent<Image>().enabled = false;
+            hpImage.transform.parent.GetComponentInParent<Image>().enabled = false;
         }
 
         hpImage.fillAmount = currentHP/maxHP;

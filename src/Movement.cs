@@ -28,6 +28,7 @@ public class Movement : MonoBehaviour
     GameManager gm;
 
     Elevator2 elevator2;
+    bool isElevatorStarted = false;
     public GameObject mindBendingSelf;
     GameObject ground;
 
@@ -60,7 +61,7 @@ public class Movement : MonoBehaviour
             Cursor.visible = true;
         }
 
-        if(Camera.main.transform.eulerAngles.x< -15f){
+        if(Mathf.DeltaAngle(0f, Camera.main.transform.eulerAngles.x)< -15f){
             freeLookCamera.GetRig(0).GetCinemachineComponent<CinemachineComposer>().m_ScreenY = 1.5f;
             freeLookCamera.GetRig(1).GetCinemachineComponent<CinemachineComposer>().m_ScreenY = 1.5f;
             freeLookCamera.GetRig(2).GetCinemachineComponent<CinemachineComposer>().m_ScreenY = 1.5f;
@@ -106,7 +107,8 @@ public class Movement : MonoBehaviour
             gm.lureBoidCrowd(collision.collider.gameObject.transform.position);
 
             //enable elevator
-            if(elevator2.enabled == false){
+            if(!isElevatorStarted){
+                isElevatorStarted = true;
                 StartCoroutine(elevator2.turn());
             }
 
@@ -138,8 +140,9 @@ public class Movement : MonoBehaviour
 
         if(collision.collider.gameObject.tag.Equals("Elevator2")){
             // This field turns true only when turn() has finished rising, so the lift can't be
-            // sent down mid-rise.
+            // sent down mid-rise, and false again here, so one landing sends it down once.
             if(elevator2.enabled){
+                elevator2.enabled = false;
                 StartCoroutine(elevator2.goBackDown());
             }
         }

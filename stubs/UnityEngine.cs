@@ -55,7 +55,7 @@ public struct Quaternion
         var r = N.Vector3.Transform(v.N, a.q);
         return new Vector3(r.X, r.Y, r.Z);
     }
-    /// <summary>Each angle in (-180, 180]; a positive x pitches forward downward.</summary>
+    /// <summary>Each angle in [0, 360); an x under 180 pitches forward downward.</summary>
     public Vector3 eulerAngles
     {
         get
@@ -68,7 +68,7 @@ public struct Quaternion
     static float Degrees(double radians)
     {
         float d = (float)(radians * 180 / System.Math.PI);
-        return d <= -180 ? d + 360 : d;
+        return (d + 360) % 360;
     }
 }
 
@@ -79,6 +79,8 @@ public static class Mathf
     public static float Sin(float f) => (float)System.Math.Sin(f);
     public static float Max(float a, float b) => a > b ? a : b;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+    /// <summary>The shortest turn from one angle to another, in (-180, 180].</summary>
+    public static float DeltaAngle(float from, float to) => 180 - ((180 - (to - from)) % 360 + 360) % 360;
 }
 
 public static class Random

@@ -33,7 +33,7 @@ public class JobTests
     public void J1_WalkFollowsTheLevelledCameraAndTurnsATenthAStep()
     {
         Play("aim Boid0", "move 0 1 1");
-        Assert.Equal(0.1f * (float)(Math.Atan2(-5, 8) * 180 / Math.PI), At("Player").eulerAngles.y, 2);
+        Assert.Equal(360 + 0.1f * (float)(Math.Atan2(-5, 8) * 180 / Math.PI), At("Player").eulerAngles.y, 2);
         Play("move 0 1 49");
         Assert.True(Vector3.Distance(new Vector3(-5, 0, 8).normalized * 3 + Vector3.up, At("Player").position) < 1e-3f);
     }
@@ -116,6 +116,8 @@ public class JobTests
         Play("wait 60", "move 1 0 25", "wait 10");
         Assert.InRange(At("ElevatorPlatform2").position.y, 8.5f, 9.1f);
         Assert.Equal(0f, Get<CinemachineFreeLook>("CM FreeLook1").m_Lens.Dutch);
+        Play("wait 90");
+        Assert.InRange(At("ElevatorPlatform2").position.y, 7f, 7.4f);
         Play("wait 400");
         Assert.InRange(At("ElevatorPlatform2").position.y, 1.5f, 2f);
         Assert.Equal(180f, Get<CinemachineFreeLook>("CM FreeLook1").m_Lens.Dutch);
