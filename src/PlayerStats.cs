@@ -25,25 +25,23 @@ public class PlayerStats : MonoBehaviour
 
         float des_range_min = 0f;
 
-        // This local holds damage, not health. A fall height of 0..50 maps to 0..100, so a 10-unit
-        // fall deals 20.
-        float currentHP = (fallingHeight-src_range_min) * 100f / (src_range_max-src_range_min) + des_range_min;
+        // A fall height of 0..50 maps to 0..maxHP damage, so a 10-unit fall deals 20.
+        float damage = (fallingHeight-src_range_min) * maxHP / (src_range_max-src_range_min) + des_range_min;
 
         //falling height < 5 not damage
         if(fallingHeight<5f){
-            currentHP = 0f;
+            damage = 0f;
         }
 
         // Damage beyond the remaining HP clamps HP to 0 and ends the game.
-        if(currentHP <= this.currentHP){
-            this.currentHP -= currentHP;
+        if(damage <= this.currentHP){
+            this.currentHP -= damage;
         }else{
             this.currentHP = 0f;
             gm.GameOver();
         }
 
-        // Divides by 100, which equals maxHP as set in Start.
-        hpImage.fillAmount = this.currentHP/100f;
+        hpImage.fillAmount = this.currentHP/maxHP;
 
         Debug.Log("CurrentHP:"+this.currentHP);
     }
@@ -62,7 +60,7 @@ public class PlayerStats : MonoBehaviour
             gm.GameOver();
         }
 
-        hpImage.fillAmount = this.currentHP/100f;
+        hpImage.fillAmount = this.currentHP/maxHP;
 
         Debug.Log("CurrentHP:"+this.currentHP);
     }
