@@ -58,12 +58,12 @@ public class Elevator2 : MonoBehaviour
         float topPoint = 2f;
         float step  = 0.2f;
 
-        float startPosZ = transform.position.y;
+        float startPosY = transform.position.y;
         float anglePerMovement = 0f;
 
         // This is the number of 0.2 steps to reach y=2. Starting at y=0 gives 10 steps, so 90/10 =
         // 9 degrees per step.
-        float src_range_max = (topPoint - startPosZ) / step;
+        float src_range_max = (topPoint - startPosY) / step;
         float des_range_max = Mathf.PI * 0.5f;
 
 

@@ -26,9 +26,9 @@ public class HorizontalStair : MonoBehaviour
         float des_range_max = Mathf.PI * 2;
         // Maps the offset from -4..4 to a phase of 0..2π, so an offset of 0 gives π. The stair
         // then sways ±1 around startPos.z.
-        float tp = (diffZ - (-4)) * des_range_max / src_range_max;
+        float phase = (diffZ - (-4)) * des_range_max / src_range_max;
 
-        newPos.z = startPos.z + Mathf.Sin(tp + Time.time);
+        newPos.z = startPos.z + Mathf.Sin(phase + Time.time);
         transform.position = newPos;
     }
 }
