@@ -33,7 +33,7 @@ public class SelfReplay : MonoBehaviour
     public void Move(){
         // Move captures the spawn point as the start of the lerp, and it is called right after
         // Instantiate.
-        startPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        startPos = transform.position;
         des = new Vector3(-1.502046f, 0.26107f, -10.231f);
         isStarted = true;
     }

@@ -103,14 +103,13 @@ public class Shooting : MonoBehaviour
     /// <summary>
     /// Returns true if the tag equals any given name, and false when none are given.
     /// </summary>
-    bool collidingAny(GameObject hitObj, params string[] p){
-        bool match = false;
-        foreach (var tag in p)
+    bool collidingAny(GameObject hitObj, params string[] tags){
+        foreach (var tag in tags)
         {
             if(hitObj.tag.Equals(tag)){
                 return true;
             }
         }
-        return match;
+        return false;
     }
 }
