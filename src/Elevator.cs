@@ -18,9 +18,9 @@ public class Elevator : MonoBehaviour
     void FixedUpdate()
     {
         newPos = transform.position;
-        // Vertical speed is 10*cos(time) units per second. The clamp holds y between endHeight and
-        // endHeight+10.
-        newPos.y += 10f*Mathf.Cos(Time.time) * Time.deltaTime;
+        // Vertical speed is speed*cos(time) units per second. The clamp holds y between endHeight
+        // and endHeight+10.
+        newPos.y += speed*Mathf.Cos(Time.time) * Time.deltaTime;
         newPos.y = Mathf.Clamp(newPos.y, endHeight, endHeight+10f);
         transform.position = newPos;
     }

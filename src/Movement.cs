@@ -53,8 +53,6 @@ public class Movement : MonoBehaviour
 
 
     void Update(){
-        Input.GetKey(KeyCode.Space);
-
         if(Input.GetKey(KeyCode.Escape)){
             SceneManager.LoadScene("MenuScene", LoadSceneMode.Single);
             GameObject.Find("AudioSource").GetComponent<AudioPlayerManager>().stopMusic();
