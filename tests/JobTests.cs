@@ -10,7 +10,7 @@ using Xunit;
 // The stand-in engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of shared/JOBS.md played through the example's scene and commands, then the rules they rest on.</summary>
+/// <summary>The game's jobs played through the example's scene and commands, then the rules they rest on.</summary>
 public class JobTests
 {
     static readonly string[] ToClue2 = { "move 1 0 160" };
@@ -30,7 +30,7 @@ public class JobTests
     int Logged(string line) => log.ToString().Split('\n').Count(l => l.Trim() == line);
 
     [Fact]
-    public void J1_WalkFollowsTheLevelledCameraAndTurnsATenthAStep()
+    public void WalkFollowsTheLevelledCameraAndTurnsATenthAStep()
     {
         Play("aim Boid0", "move 0 1 1");
         Assert.Equal(360 + 0.1f * (float)(Math.Atan2(-5, 8) * 180 / Math.PI), At("Player").eulerAngles.y, 2);
@@ -39,7 +39,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_LookingUpRaisesAllRigsElseRigTwoGetsOne()
+    public void LookingUpRaisesAllRigsElseRigTwoGetsOne()
     {
         var freeLook = Get<CinemachineFreeLook>("CM FreeLook1");
         Play("aim Boid0", "wait 1");
@@ -49,7 +49,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_EscapeLoadsTheMenuStopsTheMusicAndShowsTheCursor()
+    public void EscapeLoadsTheMenuStopsTheMusicAndShowsTheCursor()
     {
         Play("wait 1");
         Assert.False(Cursor.visible);
@@ -61,7 +61,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_FallingOffTheGroundEndsTheGameOnce()
+    public void FallingOffTheGroundEndsTheGameOnce()
     {
         Play("move -1 0 130", "wait 60");
         Assert.True(At("Player").position.y < -5);
@@ -69,14 +69,14 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_WalkingIntoTheEnemyEndsTheGame()
+    public void WalkingIntoTheEnemyEndsTheGame()
     {
         Play("move 0 -1 50");
         Assert.True(Get<GameManager>("GameManager").gameOver);
     }
 
     [Fact]
-    public void J6_ABulletCostsThirteenHP()
+    public void ABulletCostsThirteenHP()
     {
         Play("move -1 0 50");
         Assert.Equal(87f, Get<PlayerStats>("Player").currentHP);
@@ -84,7 +84,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ClueOneIsTakenToEpicPercussion()
+    public void ClueOneIsTakenToEpicPercussion()
     {
         Play("move 0 1 50");
         Assert.Null(At("Clue1"));
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_ClueTwoLuresTheBoidsAndRaisesTheLift()
+    public void ClueTwoLuresTheBoidsAndRaisesTheLift()
     {
         var lift = At("ElevatorPlatform2");
         Play(ToClue2);
@@ -110,7 +110,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_TheRaisedLiftDropsAndTheWorldTurnsOver()
+    public void TheRaisedLiftDropsAndTheWorldTurnsOver()
     {
         Play(ToClue2);
         Play("wait 60", "move 1 0 25", "wait 10");
@@ -125,7 +125,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_ClueThreeRightsTheWorldAndOpensClueFour()
+    public void ClueThreeRightsTheWorldAndOpensClueFour()
     {
         Play(ToClue3);
         Assert.Equal(0f, Get<CinemachineFreeLook>("CM FreeLook1").m_Lens.Dutch);
@@ -135,7 +135,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_ClueFourReleasesTheDouble()
+    public void ClueFourReleasesTheDouble()
     {
         Play(ToClue4);
         Play("wait 110");
@@ -147,7 +147,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_ShootingTheDoubleCostsTwiceTheDistanceAndSpawnsEnemies()
+    public void ShootingTheDoubleCostsTwiceTheDistanceAndSpawnsEnemies()
     {
         Play(ToClue4);
         Play("wait 110", "aim MindBendingSelf(Clone)");
@@ -165,7 +165,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_ShootingAnEnemyDestroysIt()
+    public void ShootingAnEnemyDestroysIt()
     {
         Play(ToClue4);
         Play("wait 110", "aim MindBendingSelf(Clone)", "click 1", "aim Enemy(Clone)", "click 1");
@@ -173,7 +173,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_TheBossComesAfterFiveSecondsAndFallsAfter125Hits()
+    public void TheBossComesAfterFiveSecondsAndFallsAfter125Hits()
     {
         Play(ToClue4);
         Play("wait 240");
@@ -191,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_JumpingLandsSafelyAndAFallHurtsByItsHeight()
+    public void JumpingLandsSafelyAndAFallHurtsByItsHeight()
     {
         Play("wait 1");
         Get<Jump>("Player").enableJump = true;
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_TheLiftSwingsAndIsHeldAboveEndHeight()
+    public void TheLiftSwingsAndIsHeldAboveEndHeight()
     {
         Play("wait 1");
         Assert.Equal(10 * Math.Cos(0.02) * 0.02, At("ElevatorPlatform").position.y, 4);
@@ -212,7 +212,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_AStairSwaysOneUnitAroundWhereItStands()
+    public void AStairSwaysOneUnitAroundWhereItStands()
     {
         var stair = At("Stair5");
         float low = 1, high = -1;
