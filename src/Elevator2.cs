@@ -7,10 +7,9 @@ using TMPro;
 public class Elevator2 : MonoBehaviour
 {
     /// <summary>
-    /// Movement reads this field, not Behaviour.enabled. It becomes true only after turn()
-    /// completes.
+    /// Becomes true only after turn() completes.
     /// </summary>
-    public bool enabled = false;
+    public bool isRaised = false;
     private void Start() {
         
     }
@@ -28,7 +27,7 @@ public class Elevator2 : MonoBehaviour
     public IEnumerator turn(){
         yield return StartCoroutine(rotatePlatform());
         yield return StartCoroutine(moveTop());
-        enabled = true;
+        isRaised = true;
         yield return new WaitForSeconds(0.01f);
     }
 

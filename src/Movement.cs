@@ -139,8 +139,8 @@ public class Movement : MonoBehaviour
         if(collision.collider.gameObject.tag.Equals("Elevator2")){
             // This field turns true only when turn() has finished rising, so the lift can't be
             // sent down mid-rise, and false again here, so one landing sends it down once.
-            if(elevator2.enabled){
-                elevator2.enabled = false;
+            if(elevator2.isRaised){
+                elevator2.isRaised = false;
                 StartCoroutine(elevator2.goBackDown());
             }
         }

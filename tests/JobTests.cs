@@ -104,7 +104,7 @@ public class JobTests
         }
         Assert.Equal(90f, lift.eulerAngles.x, 1);
         Assert.InRange(lift.position.y, 9f, 9.3f);
-        Assert.True(Get<Elevator2>("ElevatorPlatform2").enabled);
+        Assert.True(Get<Elevator2>("ElevatorPlatform2").isRaised);
         Assert.Equal(boidAway - 60 * 0.04f, Vector3.Distance(At("Boid0").position, At("Clue2").position), 2);
         Assert.Null(At("Enemy"));
     }
